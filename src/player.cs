@@ -69,10 +69,9 @@ public class player : MonoBehaviour
 			{
 				gate_x = 1025.5f;
 			}
-			var randomX = gate_x;
 			var variable = gate_whole.transform.position;
-			var newX = variable.x = randomX;
-			var gate_whole_position = gate_whole.transform.position = variable;
+			variable.x = gate_x;
+			gate_whole.transform.position = variable;
 			this.sun = GameObject.Find("Sun").transform;
 			this.smile();
 			this.current_anim = "ski";
@@ -174,8 +173,8 @@ public class player : MonoBehaviour
 		this.transform_var.Translate(0, 0, this.spd * Time.deltaTime, Space.World);
 		var ground_z = this.transform_var.position.z;
 		var variable = this.ground.position;
-		var newZ = variable.z = ground_z;
-		var ground_z_position = this.ground.position = variable;
+		variable.z = ground_z;
+		this.ground.position = variable;
 		this.checkSpinning();
 		this.playerBounds();
 		this.no_score_time += Time.deltaTime;
@@ -196,12 +195,12 @@ public class player : MonoBehaviour
 		}
 		var locked_x = this.transform_var.position.x;
 		var variable = this.locked.position;
-		var newX = variable.x = locked_x;
-		var lock_x = this.locked.position = variable;
+		variable.x = locked_x;
+		this.locked.position = variable;
 		var locked_z = this.transform_var.position.z;
 		var variable1 = this.locked.position;
-		var newZ = variable1.z = locked_z;
-		var lock_z = this.locked.position = variable1;
+		variable1.z = locked_z;
+		this.locked.position = variable1;
 	}
 
 	public virtual void OnTriggerEnter(Collider col)
@@ -329,16 +328,16 @@ public class player : MonoBehaviour
 			// These lines write raw quaternion components, not Euler angles.
 			var reset_y_rotation = 180;
 			var variable = this.transform_var.rotation;
-			var newY = variable.y = reset_y_rotation;
-			var rotation_axisY = this.transform_var.rotation = variable;
+			variable.y = reset_y_rotation;
+			this.transform_var.rotation = variable;
 			var reset_x_rotation = 0;
 			var variable1 = this.transform_var.rotation;
-			var newX = variable1.x = reset_x_rotation;
-			var rotation_axisX = this.transform_var.rotation = variable1;
+			variable1.x = reset_x_rotation;
+			this.transform_var.rotation = variable1;
 			var reset_z_rotation = 0;
 			var variable2 = this.transform_var.rotation;
-			var newZ = variable2.z = reset_z_rotation;
-			var rotation_axisZ = this.transform_var.rotation = variable2;
+			variable2.z = reset_z_rotation;
+			this.transform_var.rotation = variable2;
 			this.spinmode = 0;
 			// Random.Range(1, 4) returns 1..3, so one voice clip always plays.
 			var rnd = UnityEngine.Random.Range(1, 4);
@@ -367,16 +366,16 @@ public class player : MonoBehaviour
 		{
 			max_x = 1033.7f;
 			var variable = this.transform_var.position;
-			var newX = variable.x = max_x;
-			var location_x = this.transform_var.position = variable;
+			variable.x = max_x;
+			this.transform_var.position = variable;
 		}
 		float min_x;
 		if (!(this.transform_var.position.x >= 1020.3f))
 		{
 			min_x = 1020.3f;
 			var variable1 = this.transform_var.position;
-			var newX = variable1.x = min_x;
-			var location_x = this.transform_var.position = variable1;
+			variable1.x = min_x;
+			this.transform_var.position = variable1;
 		}
 	}
 
@@ -404,8 +403,8 @@ public class player : MonoBehaviour
 			this.gui_message.enabled = true;
 			var pixel_y = -3.6f;
 			var variable = this.gui_message.pixelOffset;
-			var newY = variable.y = pixel_y;
-			var pixel_offset = this.gui_message.pixelOffset = variable;
+			variable.y = pixel_y;
+			this.gui_message.pixelOffset = variable;
 			this.gui_message.fontSize = 50;
 			this.gui_message.text = "Try Again";
 			this.gameover_scene = 2;
@@ -431,20 +430,20 @@ public class player : MonoBehaviour
 		this.transform_var.rotation = Quaternion.Inverse(this.dconn_parent.rotation);
 		var axisY = this.dconn_parent.rotation.y;
 		var variable = this.transform_var.rotation;
-		var newY = variable.y = axisY;
-		var rotation_y = this.transform_var.rotation = variable;
+		variable.y = axisY;
+		this.transform_var.rotation = variable;
 		var player_x = this.dconn_parent.position.x;
 		var variable1 = this.transform_var.position;
-		var newX = variable1.x = player_x;
-		var location_x = this.transform_var.position = variable1;
+		variable1.x = player_x;
+		this.transform_var.position = variable1;
 		var player_y = -this.dconn_parent.position.y;
 		var variable2 = this.transform_var.position;
-		var newY1 = variable2.y = player_y;
-		var location_y = this.transform_var.position = variable2;
+		variable2.y = player_y;
+		this.transform_var.position = variable2;
 		var player_z = this.dconn_parent.position.z;
 		var variable3 = this.transform_var.position;
-		var newZ = variable3.z = player_z;
-		var location_z = this.transform_var.position = variable3;
+		variable3.z = player_z;
+		this.transform_var.position = variable3;
 	}
 
 	public virtual void smile()
@@ -469,8 +468,8 @@ public class player : MonoBehaviour
 			this.gui_message.fontSize = 30;
 			var variable = this.gui_message.pixelOffset;
 			var pixel_y = 69.39f;
-			var newY = variable.y = pixel_y;
-			var pixel_offset = this.gui_message.pixelOffset = variable;
+			variable.y = pixel_y;
+			this.gui_message.pixelOffset = variable;
 			this.gui_message.text = "Ski safely through the gates\n(Tap to start!)";
 			if (Input.touchCount >= 1 || Input.GetButtonDown("Fire1") || Input.GetButtonDown("Fire2") || Input.GetButtonDown("Fire3") || Input.GetButtonDown("Jump") || Input.GetKeyDown(KeyCode.Return) || Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1) || Input.GetMouseButtonDown(2))
 			{

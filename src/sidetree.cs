@@ -20,8 +20,8 @@ public class sidetree : MonoBehaviour
 		{
 			var newZ = this.player.transform.position.z + 1;
 			var variable = this.transform.position;
-			var newZ1 = variable.z = newZ;
-			var position = this.transform.position = variable;
+			variable.z = newZ;
+			this.transform.position = variable;
 		}
 	}
 

@@ -11,8 +11,8 @@ public class thedestoyer : MonoBehaviour
 	{
 		var newZ = this.player.position.z - 14;
 		var variable = this.transform.position;
-		var newZ1 = variable.z = newZ;
-		var position = this.transform.position = variable;
+		variable.z = newZ;
+		this.transform.position = variable;
 	}
 
 	/// <summary>
@@ -22,8 +22,8 @@ public class thedestoyer : MonoBehaviour
 	{
 		var newZ = this.player.position.z - 14;
 		var variable = this.transform.position;
-		var newZ1 = variable.z = newZ;
-		var position = this.transform.position = variable;
+		variable.z = newZ;
+		this.transform.position = variable;
 	}
 
 	public virtual void OnTriggerEnter(Collider col)
