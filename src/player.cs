@@ -32,7 +32,6 @@ public class player : MonoBehaviour
 
 	public virtual void Start()
 	{
-		var isMirror = true;
 		this.animation.AddClip(this.ski, "ski");
 		this.animation.AddClip(this.push, "push");
 		this.animation.AddClip(this.speed, "speed");
@@ -78,7 +77,7 @@ public class player : MonoBehaviour
 			this.animation.CrossFade(this.current_anim);
 			this.startup_script = (startup) this.main.gameObject.GetComponent(typeof (startup));
 		}
-		if (this.is_mirror == isMirror)
+		if (this.is_mirror)
 		{
 			// The mirror's former parent must carry a player component, since mirror_action reads
 			// it every frame.
@@ -89,14 +88,13 @@ public class player : MonoBehaviour
 
 	public virtual void Update()
 	{
-		var is_true = true;
 		if (this.is_mirror)
 		{
 			this.mirror_action();
 			return;
 		}
 		this.checkPause();
-		if (this.startup_script.is_paused == is_true)
+		if (this.startup_script.is_paused)
 		{
 			return;
 		}
@@ -267,9 +265,8 @@ public class player : MonoBehaviour
 
 	public virtual void OnCollisionEnter(Collision col)
 	{
-		var return_true = true;
 		// After game over, touching "Plane" freezes the smash animation where it is.
-		if (this.gameover == return_true && col.gameObject.name == "Plane")
+		if (this.gameover && col.gameObject.name == "Plane")
 		{
 			this.animation["tree_smash"].speed = 0;
 		}
@@ -460,9 +457,8 @@ public class player : MonoBehaviour
 
 	public virtual void checkPause()
 	{
-		var is_true = true;
 		// While paused, the start prompt is shown. Any tap, click or key starts the run.
-		if (this.main && this.startup_script.is_paused == is_true)
+		if (this.main && this.startup_script.is_paused)
 		{
 			this.gui_message.enabled = true;
 			this.gui_message.fontSize = 30;

@@ -23,9 +23,8 @@ public class sound_manage : MonoBehaviour
 
 	public virtual void Update()
 	{
-		var is_gameover = true;
 		this.timer += Time.deltaTime;
-		if (this.gameover_sound_effects && ((player) this.playerT.gameObject.GetComponent(typeof (player))).gameover == is_gameover)
+		if (this.gameover_sound_effects && ((player) this.playerT.gameObject.GetComponent(typeof (player))).gameover)
 		{
 			if (this.gameover_mode == 0)
 			{
