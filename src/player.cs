@@ -108,12 +108,12 @@ public class player : MonoBehaviour
 				this.current_anim = "ski";
 				this.skitime = this.skitimer;
 			}
-			else if (!(this.skitime >= 0))
+			else if (this.skitime < 0)
 			{
 				this.animation.CrossFade("speed");
 				this.current_anim = "speed";
 			}
-			else if (!(this.skitime <= 0))
+			else if (this.skitime > 0)
 			{
 				this.animation.CrossFade("push");
 				this.current_anim = "push";
@@ -132,13 +132,13 @@ public class player : MonoBehaviour
 		var acc_max = 1.5f;
 		if (direction.x == 0)
 		{
-			if (Input.GetKey(KeyCode.LeftArrow) || Input.GetKeyDown(KeyCode.A) || !(Input.GetAxis("Horizontal") >= -0.1f))
+			if (Input.GetKey(KeyCode.LeftArrow) || Input.GetKeyDown(KeyCode.A) || Input.GetAxis("Horizontal") < -0.1f)
 			{
 				// At 0.1 * 42, holding a direction adds 4.2 per second, so reaching the 1.5 clamp
 				// from 0 takes about 0.36 s. With no key held, dirAcc keeps its last value.
 				this.dirAcc.x += -0.1f * Time.deltaTime * speed;
 			}
-			if (Input.GetKey(KeyCode.RightArrow) || Input.GetKeyDown(KeyCode.D) || !(Input.GetAxis("Horizontal") <= 0.1f))
+			if (Input.GetKey(KeyCode.RightArrow) || Input.GetKeyDown(KeyCode.D) || Input.GetAxis("Horizontal") > 0.1f)
 			{
 				this.dirAcc.x += 0.1f * Time.deltaTime * speed;
 			}
@@ -147,7 +147,7 @@ public class player : MonoBehaviour
 		}
 		// The slide sound plays when steering changes by more than 0.3 between frames.
 		var diff = Mathf.Abs(this.previous_x - direction.x);
-		if (!(diff <= 0.3f))
+		if (diff > 0.3f)
 		{
 			this.slide.Play();
 		}
@@ -176,7 +176,7 @@ public class player : MonoBehaviour
 		this.checkSpinning();
 		this.playerBounds();
 		this.no_score_time += Time.deltaTime;
-		if (!(this.no_score_time < this.no_score_timer))
+		if (this.no_score_time >= this.no_score_timer)
 		{
 			this.closeSmile();
 		}
@@ -314,7 +314,7 @@ public class player : MonoBehaviour
 			{
 				this.spintime -= 0.05f;
 			}
-			if (!(this.spintime >= 0))
+			if (this.spintime < 0)
 			{
 				this.spintime = this.spintimer;
 				this.spinmode = 2;
@@ -359,7 +359,7 @@ public class player : MonoBehaviour
 	public virtual void playerBounds()
 	{
 		float max_x;
-		if (!(this.transform_var.position.x <= 1033.7f))
+		if (this.transform_var.position.x > 1033.7f)
 		{
 			max_x = 1033.7f;
 			var variable = this.transform_var.position;
@@ -367,7 +367,7 @@ public class player : MonoBehaviour
 			this.transform_var.position = variable;
 		}
 		float min_x;
-		if (!(this.transform_var.position.x >= 1020.3f))
+		if (this.transform_var.position.x < 1020.3f)
 		{
 			min_x = 1020.3f;
 			var variable1 = this.transform_var.position;
@@ -388,7 +388,7 @@ public class player : MonoBehaviour
 			this.closeSmile();
 			this.gameover_scene = 1;
 		}
-		if (this.gameover_scene == 1 && !(this.gameover_time < this.gameover_timer))
+		if (this.gameover_scene == 1 && this.gameover_time >= this.gameover_timer)
 		{
 			if (this.points > this.startup_script.highscore)
 			{

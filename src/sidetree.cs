@@ -16,7 +16,7 @@ public class sidetree : MonoBehaviour
 	{
 		// A tree more than 21 units behind the skier is moved to 1 unit ahead of the skier, so
 		// trees are recycled.
-		if (!(this.transform.position.z >= this.player.transform.position.z - 21))
+		if (this.transform.position.z < this.player.transform.position.z - 21)
 		{
 			var newZ = this.player.transform.position.z + 1;
 			var variable = this.transform.position;

@@ -34,11 +34,11 @@ public class sound_manage : MonoBehaviour
 			}
 			// Background sound stops at once. After more than 1 s, the music pitch drops 0.5 per
 			// second, reaching 0 from 1 in about 2 s.
-			if (this.gameover_mode == 1 && !(this.timer - this.gameover_starttime <= 1))
+			if (this.gameover_mode == 1 && this.timer - this.gameover_starttime > 1)
 			{
 				this.gameover_mode = 2;
 			}
-			if (this.gameover_mode == 2 && !(this.music.pitch <= 0))
+			if (this.gameover_mode == 2 && this.music.pitch > 0)
 			{
 				this.music.pitch -= 0.5f * Time.deltaTime;
 			}
