@@ -358,18 +358,16 @@ public class player : MonoBehaviour
 	/// </summary>
 	public virtual void playerBounds()
 	{
-		float max_x;
-		if (this.transform_var.position.x > 1033.7f)
+		var max_x = 1033.7f;
+		if (this.transform_var.position.x > max_x)
 		{
-			max_x = 1033.7f;
 			var variable = this.transform_var.position;
 			variable.x = max_x;
 			this.transform_var.position = variable;
 		}
-		float min_x;
-		if (this.transform_var.position.x < 1020.3f)
+		var min_x = 1020.3f;
+		if (this.transform_var.position.x < min_x)
 		{
-			min_x = 1020.3f;
 			var variable1 = this.transform_var.position;
 			variable1.x = min_x;
 			this.transform_var.position = variable1;
