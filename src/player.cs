@@ -280,8 +280,8 @@ public class player : MonoBehaviour
 			this.rigidbody.isKinematic = false;
 			this.rigidbody.useGravity = true;
 			this.rigidbody.AddExplosionForce(500, this.transform_var.position, 2.1f, 3);
-			var newtonMetersOfTorqueToAddtoTheGody = 70.5f * Time.deltaTime;
-			this.rigidbody.AddRelativeTorque(newtonMetersOfTorqueToAddtoTheGody, newtonMetersOfTorqueToAddtoTheGody, newtonMetersOfTorqueToAddtoTheGody);
+			var newtonMetersOfTorqueToAddToTheBody = 70.5f * Time.deltaTime;
+			this.rigidbody.AddRelativeTorque(newtonMetersOfTorqueToAddToTheBody, newtonMetersOfTorqueToAddToTheBody, newtonMetersOfTorqueToAddToTheBody);
 			this.animation["tree_smash"].speed = 4;
 			this.animation["tree_smash"].wrapMode = WrapMode.Loop;
 			this.animation.CrossFade("tree_smash");

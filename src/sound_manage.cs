@@ -12,9 +12,9 @@ public class sound_manage : MonoBehaviour
 		this.main = GameObject.Find("_main");
 		// Component order matters: the first AudioSource on _main is the music, the second is the
 		// background sound. At least two are required.
-		var scripts = this.main.gameObject.GetComponents(typeof (AudioSource));
-		this.music = (AudioSource) scripts[0];
-		this.bg_sound = (AudioSource) scripts[1];
+		var sources = this.main.gameObject.GetComponents(typeof (AudioSource));
+		this.music = (AudioSource) sources[0];
+		this.bg_sound = (AudioSource) sources[1];
 	}
 
 	public virtual void Start()
